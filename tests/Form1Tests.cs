@@ -1,0 +1,185 @@
+using System;
+using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using mindeye;
+using Xunit;
+
+// Form1 writes to the current directory and the devices are read through process-wide
+// environment variables, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace mindeye.Tests
+{
+    public class Form1Tests : IDisposable
+    {
+        readonly string previousDirectory = Directory.GetCurrentDirectory();
+
+        public Form1Tests()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "mindeye-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            Directory.SetCurrentDirectory(folder);
+            foreach (string name in new[] { "A.PNG", "B.PNG" })
+                using (Bitmap image = new Bitmap(32, 24))
+                    image.Save(name, ImageFormat.Png);
+            Environment.SetEnvironmentVariable("EYETRIBE_GAZE", null);
+            Environment.SetEnvironmentVariable("THINKGEAR_PORT", null);
+        }
+
+        public void Dispose()
+        {
+            Directory.SetCurrentDirectory(previousDirectory);
+        }
+
+        /// <summary>A ThinkGear packet with poor signal, attention, meditation and the eight EEG powers.</summary>
+        static byte[] Packet(int poorSignal, int attention, bool wrongChecksum = false)
+        {
+            byte[] payload = new byte[] { 0x02, (byte)poorSignal, 0x04, (byte)attention, 0x05, 50, 0x83, 24 }
+                .Concat(Enumerable.Range(1, 8).SelectMany(v => new byte[] { 0, 1, (byte)v })).ToArray();
+            int checksum = ~payload.Sum(b => b) & 0xFF;
+            return new byte[] { 0xAA, 0xAA, (byte)payload.Length }.Concat(payload)
+                .Concat(new[] { (byte)(wrongChecksum ? checksum ^ 1 : checksum) }).ToArray();
+        }
+
+        static string MakeFifo(string name)
+        {
+            Process.Start("mkfifo", name).WaitForExit();
+            return name;
+        }
+
+        static void Send(Stream stream, byte[] packet)
+        {
+            stream.Write(packet, 0, packet.Length);
+            stream.Flush();
+        }
+
+        static string Text(Form1 form, string control)
+        {
+            return form.Controls.Find(control, true)[0].Text;
+        }
+
+        static void Click(Form1 form, string button)
+        {
+            ((Button)form.Controls.Find(button, true)[0]).PerformClick();
+        }
+
+        static void WaitFor(Func<bool> condition)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!condition())
+            {
+                Assert.True(watch.ElapsedMilliseconds < 10000, "timed out");
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+        }
+
+        static string Base(Form1 form)
+        {
+            return form.Text.Substring("session ".Length);
+        }
+
+        [Theory]
+        [InlineData(true, "eyetribe activated", "MINDWAVE Device found on: COM40")]
+        [InlineData(false, "eyetribe not activated", "No MINDWAVE devices found! :(")]
+        public void StartIndexesImagesAndConnectsDevices(bool fed, string eyetribe, string mindwave)
+        {
+            if (fed)
+            {
+                File.WriteAllText("gaze.txt", "");
+                File.WriteAllBytes("eeg.bin", Packet(0, 50));
+                Environment.SetEnvironmentVariable("EYETRIBE_GAZE", "gaze.txt");
+                Environment.SetEnvironmentVariable("THINKGEAR_PORT", "eeg.bin");
+            }
+            Form1 form = new Form1();
+            form.Show();
+            WaitFor(() => Text(form, "textBox1").Contains(mindwave));
+            Assert.Contains(eyetribe, Text(form, "textBox1"));
+            string name = Base(form);
+            string[] index = File.ReadAllLines(name + "images.txt");
+            Assert.Equal(2, index.Length);
+            Assert.Contains(index, line => line.EndsWith("A.PNG"));
+            Assert.Contains(index, line => line.EndsWith("B.PNG"));
+
+            form.Close();
+            string log = File.ReadAllText(name + "_log.txt");
+            foreach (string entry in new[] { eyetribe, "MINDWAVE Validating", mindwave, "Disconnect MINDWAVE", "Disconnect EYEtribe" })
+                Assert.Contains(entry, log);
+        }
+
+        [Fact]
+        public void HeadsetPacketsSetTheSignalQuality()
+        {
+            Environment.SetEnvironmentVariable("THINKGEAR_PORT", MakeFifo("eeg.fifo"));
+            Form1 form = new Form1();
+            form.Show();
+            using (FileStream headset = new FileStream("eeg.fifo", FileMode.Open, FileAccess.Write, FileShare.ReadWrite))
+            {
+                foreach (var step in new[] { Tuple.Create(0, "VERY GOOD"), Tuple.Create(30, "MEDIUM"), Tuple.Create(150, "VERY POOR") })
+                {
+                    Send(headset, Packet(step.Item1, 50));
+                    WaitFor(() => Text(form, "textBoxSignal") == step.Item2);
+                }
+            }
+            form.Close();
+        }
+
+        [Fact]
+        public void PacketWithWrongChecksumChangesNothing()
+        {
+            File.WriteAllBytes("eeg.bin", Packet(0, 50, wrongChecksum: true));
+            Environment.SetEnvironmentVariable("THINKGEAR_PORT", "eeg.bin");
+            Form1 form = new Form1();
+            form.Show();
+            WaitFor(() => Text(form, "textBox1").Contains("No MINDWAVE devices found! :("));
+            Assert.Equal("", Text(form, "textBoxSignal"));
+            form.Close();
+        }
+
+        [Fact]
+        public void StartButtonTogglesRecording()
+        {
+            Form1 form = new Form1();
+            form.Show();
+            Click(form, "buttonSTART");
+            Assert.Equal("STOP", Text(form, "buttonSTART"));
+            Click(form, "buttonSTART");
+            Assert.Equal("START", Text(form, "buttonSTART"));
+            form.Close();
+        }
+
+        [Fact]
+        public void CalibrateShowsTheResultAndRestoresRecording()
+        {
+            Form1 form = new Form1();
+            form.Show();
+            Click(form, "buttonSTART");
+            string message = null;
+            System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 100 };
+            closer.Tick += (sender, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f != form).ToList())
+                {
+                    message = (string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
+                    box.Close();
+                }
+            };
+            closer.Start();
+            Click(form, "buttonCalibrate");
+            closer.Stop();
+
+            Assert.Equal("The calibration was aborted. Reason: the calibration window is not available in this build", message);
+            Assert.True(form.Controls.Find("buttonSTART", true)[0].Enabled);
+            // Recording is still on: START now stops it.
+            Click(form, "buttonSTART");
+            Assert.Equal("START", Text(form, "buttonSTART"));
+            form.Close();
+        }
+    }
+}
