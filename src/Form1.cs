@@ -797,6 +797,7 @@ namespace mindeye
                     this.record = false;
                     this.buttonSTART.Text = "START";
                     nSelectedFile = 0;
+                    SaveData();
                     this.Close();
 
                 }

@@ -8,6 +8,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using mindeye;
+using TETCSharpClient.Data;
 using Xunit;
 
 // Form1 writes to the current directory and the devices are read through process-wide
@@ -140,6 +141,46 @@ namespace mindeye.Tests
             WaitFor(() => Text(form, "textBox1").Contains("No MINDWAVE devices found! :("));
             Assert.Equal("", Text(form, "textBoxSignal"));
             form.Close();
+        }
+
+        static GazeData Gaze(long time, double x, double y, bool fixated)
+        {
+            return new GazeData { TimeStamp = time, SmoothedCoordinates = new Point2D { X = x, Y = y }, IsFixated = fixated };
+        }
+
+        [Fact]
+        public void RecordingSessionWritesImageAndSessionFiles()
+        {
+            Environment.SetEnvironmentVariable("THINKGEAR_PORT", MakeFifo("eeg.fifo"));
+            Form1 form = new Form1();
+            form.Show();
+            string name = Base(form);
+            ((NumericUpDown)form.Controls.Find("numericUpDownTimeInterval", true)[0]).Value = 1;
+            using (FileStream headset = new FileStream("eeg.fifo", FileMode.Open, FileAccess.Write, FileShare.ReadWrite))
+            {
+                Send(headset, Packet(0, 10));
+                WaitFor(() => Text(form, "textBoxSignal") == "VERY GOOD");
+                Thread.Sleep(200); // lets the handler finish this packet before recording starts
+                form.OnGazeUpdate(Gaze(500, 90, 190, true));
+                Click(form, "buttonSTART");
+
+                form.OnGazeUpdate(Gaze(1000, 100, 200, true)); // first image
+                Send(headset, Packet(30, 40));
+                WaitFor(() => Text(form, "textBox1").Split('\n').Count(l => l.StartsWith("Target size")) == 1);
+                form.OnGazeUpdate(Gaze(1500, 110, 210, false));
+                form.OnGazeUpdate(Gaze(2000, 130, 230, false)); // second image
+                Send(headset, Packet(150, 60));
+                WaitFor(() => Text(form, "textBox1").Split('\n').Count(l => l.StartsWith("Target size")) == 2);
+                form.OnGazeUpdate(Gaze(2500, 120, 220, true));
+                form.OnGazeUpdate(Gaze(3000, 120, 220, true)); // past the last image
+            }
+
+            Assert.True(form.IsDisposed);
+            Assert.Equal(new[] { "0 1500 110 210 0", "1 2500 120 220 1" }, File.ReadAllLines(name + "_gaze.txt"));
+            Assert.Contains("1000 100 200 1 50 40 257 258 259 260 261 262 263 264 30 ", File.ReadAllLines(name + "img0eeg_gaze.txt"));
+            Assert.Equal(new[] { "2000 130 230 0 50 60 257 258 259 260 261 262 263 264 150 " }, File.ReadAllLines(name + "img1eeg_gaze.txt"));
+            Assert.Equal(new[] { "40", "60" }, File.ReadAllLines(name + "_attention.txt"));
+            Assert.Equal("Attention Mean:50 Std:10", File.ReadAllLines(name + "_statistics.txt")[0]);
         }
 
         [Fact]
