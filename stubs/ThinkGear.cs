@@ -73,8 +73,7 @@ namespace NeuroSky.ThinkGear
                             device = new Device(portName);
                             DeviceConnected?.Invoke(this, new DeviceEventArgs(device));
                         }
-                        if (!closed)
-                            device.Receive(rows);
+                        device.Receive(rows);
                     }
                 }
             }
