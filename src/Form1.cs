@@ -565,10 +565,16 @@ namespace mindeye
             
         }
         /// <summary>
-        /// Appends a line to the status box and repaints it at once. Errors are ignored.
+        /// Appends a line to the status box, on the form's thread, and repaints it at once. Errors
+        /// are ignored.
         /// </summary>
         private void write_textbox(string s)
         {
+            if (this.InvokeRequired)
+            {
+                this.BeginInvoke(new Action<string>(write_textbox), s);
+                return;
+            }
             try
             {
                 textBox1.Text += s + "\r\n";
@@ -710,6 +716,13 @@ namespace mindeye
         /// </summary>
         public void OnGazeUpdate(GazeData gazedata)
 		{
+            // Samples come on the tracker's thread; the form and the lists are changed on the
+            // form's own thread only.
+            if (this.InvokeRequired)
+            {
+                this.BeginInvoke(new Action<GazeData>(OnGazeUpdate), gazedata);
+                return;
+            }
 
             double gX = gazedata.SmoothedCoordinates.X;
             double gY = gazedata.SmoothedCoordinates.Y;
@@ -741,38 +754,31 @@ namespace mindeye
             {
 
                 // Before the first image there is nothing to save, so per-image files start with
-                // image 0.
+                // image 0. The lists are cleared at every change, the first one too, so each
+                // per-image file holds only the rows gathered while that image was shown.
                 if (nSelectedFile > 0)
-                {
-                    
-
-                   
-                    // Saved first, then cleared, so each per-image file holds only the rows
-                    // gathered while that image was shown.
                     SaveDataImage();
-                    listfullTime.Clear();
-                    listfullGazeX.Clear();
-                    listfullGazeY.Clear();
-                    listfullGazeFix.Clear();
-                    
-                    listfullMeditation.Clear();
-                    listfullAttention.Clear();
-                    listfullDelta.Clear();
-                    listfullTetha.Clear();
-                    listfullLowAlpha.Clear();
-                    listfullHighAlpha.Clear();
-                    listfullLowBeta.Clear();
-                    listfullHighBeta.Clear();
-                    listfullLowGamma.Clear();
-                    listfullHighGamma.Clear();
-                    listfullPoorSignal.Clear();
+                listfullTime.Clear();
+                listfullGazeX.Clear();
+                listfullGazeY.Clear();
+                listfullGazeFix.Clear();
 
-                    listGazeFix.Clear();
-                    listGazeX.Clear();
-                    listGazeY.Clear();
-                    listGazeTime.Clear();
-                  
-                }
+                listfullMeditation.Clear();
+                listfullAttention.Clear();
+                listfullDelta.Clear();
+                listfullTetha.Clear();
+                listfullLowAlpha.Clear();
+                listfullHighAlpha.Clear();
+                listfullLowBeta.Clear();
+                listfullHighBeta.Clear();
+                listfullLowGamma.Clear();
+                listfullHighGamma.Clear();
+                listfullPoorSignal.Clear();
+
+                listGazeFix.Clear();
+                listGazeX.Clear();
+                listGazeY.Clear();
+                listGazeTime.Clear();
                 // Timelastshow is set from this sample's timestamp, so each image's interval
                 // starts at the change, not when the previous one was due.
                 if (nSelectedFile < this.Imagesnumber)
@@ -932,6 +938,13 @@ namespace mindeye
         /// </summary>
         void OnDataReceived(object sender, EventArgs e)
         {
+            // Packets come on the headset's thread; they are handled on the form's thread, where
+            // image changes save and clear the lists.
+            if (this.InvokeRequired)
+            {
+                this.BeginInvoke(new EventHandler(OnDataReceived), sender, e);
+                return;
+            }
 
 
 

@@ -36,6 +36,9 @@ namespace mindeye.Tests
         public void Dispose()
         {
             Directory.SetCurrentDirectory(previousDirectory);
+            // Form1 adds itself to the tracker even when it is not activated; a new test starts
+            // with no form of an earlier test listening.
+            TETCSharpClient.GazeManager.Instance.Deactivate();
         }
 
         /// <summary>A ThinkGear packet with poor signal, attention, meditation and the eight EEG powers.</summary>
@@ -120,6 +123,9 @@ namespace mindeye.Tests
             Environment.SetEnvironmentVariable("THINKGEAR_PORT", MakeFifo("eeg.fifo"));
             Form1 form = new Form1();
             form.Show();
+            // Packets come on the headset's thread; the form handles them on its own thread.
+            int handledOn = 0;
+            form.Controls.Find("textBoxSignal", true)[0].TextChanged += (sender, e) => handledOn = Thread.CurrentThread.ManagedThreadId;
             using (FileStream headset = new FileStream("eeg.fifo", FileMode.Open, FileAccess.Write, FileShare.ReadWrite))
             {
                 foreach (var step in new[] { Tuple.Create(0, "VERY GOOD"), Tuple.Create(30, "MEDIUM"), Tuple.Create(150, "VERY POOR") })
@@ -128,6 +134,7 @@ namespace mindeye.Tests
                     WaitFor(() => Text(form, "textBoxSignal") == step.Item2);
                 }
             }
+            Assert.Equal(Thread.CurrentThread.ManagedThreadId, handledOn);
             form.Close();
         }
 
@@ -160,7 +167,6 @@ namespace mindeye.Tests
             {
                 Send(headset, Packet(0, 10));
                 WaitFor(() => Text(form, "textBoxSignal") == "VERY GOOD");
-                Thread.Sleep(200); // lets the handler finish this packet before recording starts
                 form.OnGazeUpdate(Gaze(500, 90, 190, true));
                 Click(form, "buttonSTART");
 
@@ -177,10 +183,30 @@ namespace mindeye.Tests
 
             Assert.True(form.IsDisposed);
             Assert.Equal(new[] { "0 1500 110 210 0", "1 2500 120 220 1" }, File.ReadAllLines(name + "_gaze.txt"));
-            Assert.Contains("1000 100 200 1 50 40 257 258 259 260 261 262 263 264 30 ", File.ReadAllLines(name + "img0eeg_gaze.txt"));
+            Assert.Equal(new[] { "1000 100 200 1 50 40 257 258 259 260 261 262 263 264 30 " }, File.ReadAllLines(name + "img0eeg_gaze.txt"));
             Assert.Equal(new[] { "2000 130 230 0 50 60 257 258 259 260 261 262 263 264 150 " }, File.ReadAllLines(name + "img1eeg_gaze.txt"));
             Assert.Equal(new[] { "40", "60" }, File.ReadAllLines(name + "_attention.txt"));
             Assert.Equal("Attention Mean:50 Std:10", File.ReadAllLines(name + "_statistics.txt")[0]);
+        }
+
+        [Fact]
+        public void TrackerGazeShowsTheImageOnTheFormThread()
+        {
+            Environment.SetEnvironmentVariable("EYETRIBE_GAZE", MakeFifo("gaze.fifo"));
+            Form1 form = new Form1();
+            form.Show();
+            Control picture = form.Controls.Find("pictureBox1", true)[0];
+            int shownOn = 0;
+            picture.VisibleChanged += (sender, e) => shownOn = Thread.CurrentThread.ManagedThreadId;
+            Click(form, "buttonSTART");
+            using (StreamWriter tracker = new StreamWriter("gaze.fifo"))
+            {
+                tracker.WriteLine("100000 100 200 1");
+                tracker.Flush();
+                WaitFor(() => picture.Visible);
+            }
+            Assert.Equal(Thread.CurrentThread.ManagedThreadId, shownOn);
+            form.Close();
         }
 
         [Fact]
