@@ -276,8 +276,9 @@ namespace mindeye
                 // The patterns are checked one after another, so the list is grouped by extension,
                 // not sorted by name.
                 string[] fileEntries = Directory.GetFiles(Directory.GetCurrentDirectory(), sFileType);
+                // On Windows "*.TIF" also matches .TIFF files, so files already listed are skipped.
                 if( fileEntries.Length > 0 )
-                    FileArray.AddRange( fileEntries );
+                    FileArray.AddRange( fileEntries.Except( FileArray.Cast<string>() ).ToArray() );
                 
             }
             // With no matching files, Imagesnumber is 0 and the first step of a recording goes
@@ -306,21 +307,23 @@ namespace mindeye
 			return FileArray[nSelectedFile].ToString();
         }
 		/// <summary>
-		/// Load errors are swallowed, so MyBitmap keeps the previously loaded image if the new file
-		/// cannot be opened.
+		/// The previous image is released first. Load errors are swallowed, so MyBitmap is null if
+		/// the new file cannot be opened, and no image is shown for it.
 		/// </summary>
 		private void SetPicture()
 		{
            
 			try
 			{
-                
+				if (MyBitmap != null)
+					MyBitmap.Dispose();
 				MyBitmap = new Bitmap(GetFilePath());
 				this.Invalidate();
                
 			}
 			catch(Exception)
 			{
+				MyBitmap = null;
 			}
 		}
 		private void SetSize()
@@ -1267,7 +1270,8 @@ namespace mindeye
             this.SetPicture();
             this.pictureBox1.Image = MyBitmap;
             this.pictureBox1.Visible = true;
-            this.pictureBox1.Size = new Size(MyBitmap.Size.Width, MyBitmap.Size.Height);
+            if (MyBitmap != null)
+                this.pictureBox1.Size = new Size(MyBitmap.Size.Width, MyBitmap.Size.Height);
             this.pictureBox1.Refresh();
             this.pictureBox1.Show();
             this.Show();
