@@ -84,6 +84,12 @@ namespace mindeye.Tests
             }
         }
 
+        static string Shared(string path)
+        {
+            using (StreamReader reader = new StreamReader(new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                return reader.ReadToEnd();
+        }
+
         static string Base(Form1 form)
         {
             return form.Text.Substring("session ".Length);
@@ -103,9 +109,10 @@ namespace mindeye.Tests
             }
             Form1 form = new Form1();
             form.Show();
-            WaitFor(() => Text(form, "textBox1").Contains(mindwave));
-            Assert.Contains(eyetribe, Text(form, "textBox1"));
             string name = Base(form);
+            // The headset's thread logs its event just after handing the status line to the form.
+            WaitFor(() => Text(form, "textBox1").Contains(mindwave) && Shared(name + "_log.txt").Contains(mindwave));
+            Assert.Contains(eyetribe, Text(form, "textBox1"));
             string[] index = File.ReadAllLines(name + "images.txt");
             Assert.Equal(2, index.Length);
             Assert.Contains(index, line => line.EndsWith("A.PNG"));
