@@ -269,7 +269,7 @@ namespace mindeye
         /// </summary>
         private void ProcessDirectory()
         {
-            StreamWriter iamgelog = System.IO.File.AppendText(this.filenamebase +"images.txt");
+            StreamWriter imagelog = System.IO.File.AppendText(this.filenamebase +"images.txt");
             
             FileArray = new ArrayList();
             foreach( string sFileType in FileTypes ) {
@@ -286,9 +286,9 @@ namespace mindeye
             this.Imagesnumber = this.FileArray.Count;
             for (int i = 0; i < this.FileArray.Count; i++)
             {
-                iamgelog.WriteLine(i.ToString() + " " + this.FileArray[i]);
+                imagelog.WriteLine(i.ToString() + " " + this.FileArray[i]);
             }
-            iamgelog.Close();
+            imagelog.Close();
 
 
         }
