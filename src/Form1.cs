@@ -190,11 +190,11 @@ namespace mindeye
             this.labelImageFolde.Text = "IMAGE FOLDER: " + Directory.GetCurrentDirectory();
             // Setting the box to 5 fires its ValueChanged handler, which writes 5 * 1000 = 5000
             // back into Timedelayshow. The designer's 10 is replaced here.
-            this.numericUpDownTimeInterval.Value = (decimal)(this.Timedelayshow/1000);
+            this.numericUpDownTimeInterval.Value = this.Timedelayshow/1000;
             //setup max values
-            this.numericUpDownSize.Maximum = (decimal)this.hscreen;
-            this.numericUpDownX.Maximum = (decimal)this.wscreen;
-            this.numericUpDownY.Maximum = (decimal)this.hscreen;
+            this.numericUpDownSize.Maximum = this.hscreen;
+            this.numericUpDownX.Maximum = this.wscreen;
+            this.numericUpDownY.Maximum = this.hscreen;
 
           
             
@@ -1004,71 +1004,71 @@ namespace mindeye
                     this.textBoxSignal.Text = poorSig;
                     // Time and gaze are added only with PoorSignal rows, so their list lengths
                     // follow the poor signal count, not the attention count.
-                    this.listfullPoorSignal.Add((double)tgParser.ParsedData[i]["PoorSignal"]);
+                    this.listfullPoorSignal.Add(tgParser.ParsedData[i]["PoorSignal"]);
                     // Full rows are timed with the last gaze timestamp, which puts them on the
                     // same clock as the gaze file.
-                    this.listfullTime.Add((double)this.Timegaze);
+                    this.listfullTime.Add(this.Timegaze);
                     this.listfullGazeX.Add(gX);
                     this.listfullGazeY.Add(gY);
                     this.listfullGazeFix.Add(fix);
                 }
                 if (tgParser.ParsedData[i].ContainsKey("Attention"))
                 {
-                    this.listfullAttention.Add((double)tgParser.ParsedData[i]["Attention"]);
+                    this.listfullAttention.Add(tgParser.ParsedData[i]["Attention"]);
 
                 }
                 if (tgParser.ParsedData[i].ContainsKey("Meditation"))
                 {
-                    this.listfullMeditation.Add((double)tgParser.ParsedData[i]["Meditation"]);
+                    this.listfullMeditation.Add(tgParser.ParsedData[i]["Meditation"]);
                 }
 
                 //EEG Delta
                 if (tgParser.ParsedData[i].ContainsKey("EegPowerDelta"))
                 {
-                    this.listfullDelta.Add((double)tgParser.ParsedData[i]["EegPowerDelta"]);
+                    this.listfullDelta.Add(tgParser.ParsedData[i]["EegPowerDelta"]);
                 }
                 //EEG Theta
                 if (tgParser.ParsedData[i].ContainsKey("EegPowerTheta"))
                 {
-                    this.listfullTetha.Add((double)tgParser.ParsedData[i]["EegPowerTheta"]);
+                    this.listfullTetha.Add(tgParser.ParsedData[i]["EegPowerTheta"]);
 
                 }
                 //EEG Lo-Alpha
                 if (tgParser.ParsedData[i].ContainsKey("EegPowerAlpha1"))
                 {
-                    this.listfullLowAlpha.Add((double)tgParser.ParsedData[i]["EegPowerAlpha1"]);
+                    this.listfullLowAlpha.Add(tgParser.ParsedData[i]["EegPowerAlpha1"]);
 
                 }
                 //EEG Hi-Alpha
                 if (tgParser.ParsedData[i].ContainsKey("EegPowerAlpha2"))
                 {
-                    this.listfullHighAlpha.Add((double)tgParser.ParsedData[i]["EegPowerAlpha2"]);
+                    this.listfullHighAlpha.Add(tgParser.ParsedData[i]["EegPowerAlpha2"]);
 
 
                 }
                 //EEG Lo-Beta
                 if (tgParser.ParsedData[i].ContainsKey("EegPowerBeta1"))
                 {
-                    this.listfullLowBeta.Add((double)tgParser.ParsedData[i]["EegPowerBeta1"]);
+                    this.listfullLowBeta.Add(tgParser.ParsedData[i]["EegPowerBeta1"]);
 
                 }
                 //EEG Hi-Beta
                 if (tgParser.ParsedData[i].ContainsKey("EegPowerBeta2"))
                 {
-                    this.listfullHighBeta.Add((double)tgParser.ParsedData[i]["EegPowerBeta2"]);
+                    this.listfullHighBeta.Add(tgParser.ParsedData[i]["EegPowerBeta2"]);
 
 
                 }
                 //EEG Lo-Gamma
                 if (tgParser.ParsedData[i].ContainsKey("EegPowerGamma1"))
                 {
-                    this.listfullLowGamma.Add((double)tgParser.ParsedData[i]["EegPowerGamma1"]);
+                    this.listfullLowGamma.Add(tgParser.ParsedData[i]["EegPowerGamma1"]);
 
                 }
                 //EEG Hi-Gamma
                 if (tgParser.ParsedData[i].ContainsKey("EegPowerGamma2"))
                 {
-                    this.listfullHighGamma.Add((double)tgParser.ParsedData[i]["EegPowerGamma2"]);
+                    this.listfullHighGamma.Add(tgParser.ParsedData[i]["EegPowerGamma2"]);
 
                 }
 
@@ -1098,17 +1098,17 @@ namespace mindeye
                  
                     if (tgParser.ParsedData[i].ContainsKey("PoorSignal")) {
                         
-                        this.listPoorSignal.Add((double)tgParser.ParsedData[i]["PoorSignal"]);
+                        this.listPoorSignal.Add(tgParser.ParsedData[i]["PoorSignal"]);
                         // Session rows use the headset's own "Time" value, unlike the full rows,
                         // which use the gaze clock.
-                        this.listTime.Add((double)tgParser.ParsedData[i]["Time"]);
+                        this.listTime.Add(tgParser.ParsedData[i]["Time"]);
                     }
                     if (tgParser.ParsedData[i].ContainsKey("Attention")) {
-                        this.listAttention.Add((double)tgParser.ParsedData[i]["Attention"]);
+                        this.listAttention.Add(tgParser.ParsedData[i]["Attention"]);
                                
                     }
                     if (tgParser.ParsedData[i].ContainsKey("Meditation")) {
-                        this.listMeditation.Add((double)tgParser.ParsedData[i]["Meditation"]);
+                        this.listMeditation.Add(tgParser.ParsedData[i]["Meditation"]);
                 }
                 
                     //EEG Delta
@@ -1116,49 +1116,49 @@ namespace mindeye
                     {   
                         write_textbox("Delta: " + tgParser.ParsedData[i]["EegPowerDelta"]);
                         write_textbox("Target size: " + this.mindist.ToString() + " target x: " + this.targetX.ToString() + " target y: " + this.targetY.ToString());
-                        this.listDelta.Add((double)tgParser.ParsedData[i]["EegPowerDelta"]);
+                        this.listDelta.Add(tgParser.ParsedData[i]["EegPowerDelta"]);
                     }
                     //EEG Theta
                     if (tgParser.ParsedData[i].ContainsKey("EegPowerTheta"))
                     {
-                        this.listTetha.Add((double)tgParser.ParsedData[i]["EegPowerTheta"]);
+                        this.listTetha.Add(tgParser.ParsedData[i]["EegPowerTheta"]);
 
                     }
                     //EEG Lo-Alpha
                     if (tgParser.ParsedData[i].ContainsKey("EegPowerAlpha1"))
                     {
-                        this.listLowAlpha.Add((double)tgParser.ParsedData[i]["EegPowerAlpha1"]);
+                        this.listLowAlpha.Add(tgParser.ParsedData[i]["EegPowerAlpha1"]);
 
                     }
                     //EEG Hi-Alpha
                     if (tgParser.ParsedData[i].ContainsKey("EegPowerAlpha2"))
                     {
-                        this.listHighAlpha.Add((double)tgParser.ParsedData[i]["EegPowerAlpha2"]);
+                        this.listHighAlpha.Add(tgParser.ParsedData[i]["EegPowerAlpha2"]);
 
                     }
                     //EEG Lo-Beta
                     if (tgParser.ParsedData[i].ContainsKey("EegPowerBeta1"))
                     {
-                        this.listLowBeta.Add((double)tgParser.ParsedData[i]["EegPowerBeta1"]);
+                        this.listLowBeta.Add(tgParser.ParsedData[i]["EegPowerBeta1"]);
 
                     }
                     //EEG Hi-Beta
                     if (tgParser.ParsedData[i].ContainsKey("EegPowerBeta2"))
                     {
-                        this.listHighBeta.Add((double)tgParser.ParsedData[i]["EegPowerBeta2"]);
+                        this.listHighBeta.Add(tgParser.ParsedData[i]["EegPowerBeta2"]);
 
 
                     }
                     //EEG Lo-Gamma
                     if (tgParser.ParsedData[i].ContainsKey("EegPowerGamma1"))
                     {
-                        this.listLowGamma.Add((double)tgParser.ParsedData[i]["EegPowerGamma1"]);
+                        this.listLowGamma.Add(tgParser.ParsedData[i]["EegPowerGamma1"]);
 
                     }
                     //EEG Hi-Gamma
                     if (tgParser.ParsedData[i].ContainsKey("EegPowerGamma2"))
                     {
-                        this.listHighGamma.Add((double)tgParser.ParsedData[i]["EegPowerGamma2"]);
+                        this.listHighGamma.Add(tgParser.ParsedData[i]["EegPowerGamma2"]);
 
                     }
                 }
