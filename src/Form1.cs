@@ -952,7 +952,6 @@ namespace mindeye
 
 
             NeuroSky.ThinkGear.Device.DataEventArgs de = (NeuroSky.ThinkGear.Device.DataEventArgs)e;
-            DataRow[] DataRowArray = de.DataRowArray;
 
             // A new parser is created per packet, so no parse state carries over between packets.
             TGParser tgParser = new TGParser();
