@@ -367,7 +367,7 @@ namespace mindeye
                 // Update the underlying file.
                 w.Flush();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -384,7 +384,7 @@ namespace mindeye
                 // Update the underlying file.
                 w.Flush();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -403,7 +403,7 @@ namespace mindeye
                 // Update the underlying file.
                 w.Flush();
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
@@ -584,7 +584,7 @@ namespace mindeye
                 this.textBox1.Update();
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
         }
